@@ -1,0 +1,24 @@
+namespace Infragistics.Controls.Barcodes
+{
+    public class Gf64 : GfArithmetics
+    {
+        public const int GfNumber = 64;
+        public const int N = 63;
+
+		#region Private Fields
+
+		private int pp;
+
+		#endregion
+
+		#region Constructor
+
+        public Gf64 ( int primePolynom ) : base ( GfNumber )
+		{
+			pp = primePolynom;
+			this.CreateLogArrays ( primePolynom );
+		}
+
+		#endregion
+	}
+}

@@ -35,7 +35,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Occurs when the Data changes.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public event EventHandler<DataChangedEventArgs> DataChanged;
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the data that the barcode encodes.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public string Data
         {
             get { return this.Barcode.Data; }
@@ -60,7 +60,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the message shown when the data cannot be encoded.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public string ErrorMessageText
         {
             get { return this.Barcode.ErrorMessageText; }

@@ -43,7 +43,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets whether the mod 43 check character is added.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public bool ShouldGenerateChecksum
         {
             get { return this.Code39Barcode.ShouldGenerateChecksum; }

@@ -33,7 +33,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the symbol type: Ean13, Ean8, UpcA (the default) or UpcE.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public EanUpcCodeType CodeType
         {
             get { return this.EanUpcBarcode.CodeType; }

@@ -33,7 +33,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the type of the GS1 DataBar symbol.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public GS1CodeType CodeType
         {
             get { return this.Gs1DataBarBarcode.CodeType; }

@@ -33,7 +33,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets whether the check digit is added.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public bool ShouldGenerateChecksum
         {
             get { return this.Interleaved2Of5Barcode.ShouldGenerateChecksum; }

@@ -26,7 +26,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the mode, which determines how the symbol data is interpreted.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public ModeIndicator Mode
         {
             get { return this.MaxiCodeBarcode.Mode; }
@@ -36,7 +36,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the postal code of the structured carrier message (Mode2: up to nine digits; Mode3: up to six characters).
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public string PostalCode
         {
             get { return this.MaxiCodeBarcode.PostalCode; }
@@ -46,7 +46,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the three-digit country code of the structured carrier message (Mode2 and Mode3).
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public int Country
         {
             get { return this.MaxiCodeBarcode.Country; }
@@ -56,7 +56,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the three-digit service class of the structured carrier message (Mode2 and Mode3).
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public int ServiceClass
         {
             get { return this.MaxiCodeBarcode.ServiceClass; }

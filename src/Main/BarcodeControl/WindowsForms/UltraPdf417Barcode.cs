@@ -54,7 +54,7 @@ namespace Infragistics.Win.DataVisualization
             set { this.Pdf417Barcode.AspectRatio = value; }
         }
 
-        [Category("Data")]
+        [Category("Behavior")]
         public Pdf417ErrorCorrectionLevel ErrorCorrectionLevel
         {
             get { return this.Pdf417Barcode.ErrorCorrectionLevel; }
@@ -64,14 +64,14 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets whether a lower ErrorCorrectionLevel is raised to the recommended minimum for the data.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public bool UseMinimumErrorCorrectionLevel
         {
             get { return this.Pdf417Barcode.UseMinimumErrorCorrectionLevel; }
             set { this.Pdf417Barcode.UseMinimumErrorCorrectionLevel = value; }
         }
 
-        [Category("Data")]
+        [Category("Behavior")]
         public CompactionMode EncodingMode
         {
             get { return this.Pdf417Barcode.EncodingMode; }

@@ -26,7 +26,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the error correction level (Medium by default).
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public QRCodeErrorCorrectionLevel ErrorCorrectionLevel
         {
             get { return this.QRCodeBarcode.ErrorCorrectionLevel; }
@@ -36,7 +36,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the version (size) of the symbol; Undefined takes the smallest that holds the data.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public SizeVersion SizeVersion
         {
             get { return this.QRCodeBarcode.SizeVersion; }
@@ -46,7 +46,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the encoding mode; Undefined takes the one that gives the smallest symbol.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public EncodingMode EncodingMode
         {
             get { return this.QRCodeBarcode.EncodingMode; }
@@ -56,7 +56,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the Extended Channel Interpretation number (0 to 999999) that names the character set of byte data.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public int EciNumber
         {
             get { return this.QRCodeBarcode.EciNumber; }
@@ -76,7 +76,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the FNC1 mode: in first position (GS1) or in second position (Industry).
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public Fnc1Mode Fnc1Mode
         {
             get { return this.QRCodeBarcode.Fnc1Mode; }
@@ -86,7 +86,7 @@ namespace Infragistics.Win.DataVisualization
         /// <summary>
         /// Gets or sets the application indicator of FNC1 in second position: one letter or two digits.
         /// </summary>
-        [Category("Data")]
+        [Category("Behavior")]
         public string ApplicationIndicator
         {
             get { return this.QRCodeBarcode.ApplicationIndicator; }

@@ -12,6 +12,7 @@ namespace Barcode.Tests
         [InlineData(EanUpcCodeType.Ean8, "9638507", BarcodeFormat.EAN_8, "96385074")]
         [InlineData(EanUpcCodeType.UpcA, "03600029145", BarcodeFormat.UPC_A, "036000291452")]
         [InlineData(EanUpcCodeType.UpcE, "0425261", BarcodeFormat.UPC_E, "04252614")]
+        [InlineData(EanUpcCodeType.UpcE, "0123055", BarcodeFormat.UPC_E, "01230550")]
         public void EachCodeTypeIsReadBackWithItsCheckDigit(EanUpcCodeType type, string data, BarcodeFormat format, string expected)
         {
             var barcode = new UltraEanUpcBarcode { CodeType = type, Data = data };

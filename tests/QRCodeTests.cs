@@ -113,5 +113,16 @@ namespace Barcode.Tests
             BarcodeTestHelper.Render(barcode, 400, 400).Dispose();
             Assert.False(barcode.IsValid);
         }
+
+        [Fact]
+        public void InvalidApplicationIndicatorShowsItsOwnError()
+        {
+            var barcode = new UltraQRCodeBarcode { Data = "AB12", Fnc1Mode = Fnc1Mode.Industry, ApplicationIndicator = "ABC" };
+            string message = null;
+            barcode.ErrorMessageDisplaying += (sender, e) => message = e.ErrorMessage;
+            BarcodeTestHelper.Render(barcode, 400, 400).Dispose();
+            Assert.False(barcode.IsValid);
+            Assert.Contains("ApplicationIndicator", message);
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace Infragistics.Controls.Barcodes
         /// <summary>UPC-A: 11 digits and a check digit.</summary>
         UpcA,
 
-        /// <summary>UPC-E: the zero-suppressed form of a UPC-A of number system 0.</summary>
+        /// <summary>UPC-E: the zero-suppressed form of a UPC-A of number system 0 or 1.</summary>
         UpcE
     }
 
@@ -52,16 +52,17 @@ namespace Infragistics.Controls.Barcodes
         /// </summary>
         internal static readonly Dictionary<char, byte[]> ParityE = CreateParities(true);
 
-        // UPC-E of number system 0 uses the complement of the EAN-13 sets.
+        // UPC-E of number system 0 uses the complement of the EAN-13 sets, but of "LLLGGG" for check digit 0.
         private static Dictionary<char, byte[]> CreateParities(bool complement)
         {
             var parities = new Dictionary<char, byte[]>();
             for (int digit = 0; digit < 10; digit++)
             {
+                string set = complement && digit == 0 ? "LLLGGG" : Ean13Sets[digit];
                 byte[] parity = new byte[6];
                 for (int i = 0; i < 6; i++)
                 {
-                    parity[i] = (byte)((Ean13Sets[digit][i] == 'G') != complement ? 1 : 0);
+                    parity[i] = (byte)((set[i] == 'G') != complement ? 1 : 0);
                 }
 
                 parities[(char)('0' + digit)] = parity;

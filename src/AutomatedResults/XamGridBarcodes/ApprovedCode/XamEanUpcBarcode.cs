@@ -56,7 +56,7 @@ namespace Infragistics.Controls.Barcodes
 				default:
 					if (data.Length == 11 || data.Length == 7)
 					{
-						if (data.StartsWith("0", StringComparison.CurrentCulture))
+						if (data.StartsWith("0", StringComparison.CurrentCulture) || data.StartsWith("1", StringComparison.CurrentCulture))
 						{
 							dataLengthValid = BarcodeAlgorithm.AreCharsValid(data, "0123456789") || BarcodeAlgorithm.AreCharsValid(data, "0123456789");
 						}

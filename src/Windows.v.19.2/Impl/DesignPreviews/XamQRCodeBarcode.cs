@@ -534,7 +534,7 @@ namespace Infragistics.Controls.Barcodes
 
         private void OnApplicationIndicatorChanged(string oldValue, string newValue)
         {
-			if (string.IsNullOrEmpty(newValue) && !QRCodeEncoder.IsApplicationIndicatorValid(newValue))
+			if (!string.IsNullOrEmpty(newValue) && !QRCodeEncoder.IsApplicationIndicatorValid(newValue))
 			{
 				string msg = SRP.GetString("InvalidPropertyValue").Replace("{0}", "ApplicationIndicator").
 					Replace("{1}", "{a-z, A-Z, 00").Replace("{2}", "99}");

@@ -24,11 +24,11 @@ namespace Infragistics.Controls.Barcodes
 
             this.XDimension = .33;
 
-			double check = 1;
+			double xDimension = 1;
             while (MeasureHelper.GetXPixels(this.XDimension) < 1)
             {
-                this.XDimension = Math.Round(MeasureHelper.GetXMilimeters(check), 3);
-				check = check + 0.01;
+                this.XDimension = Math.Round(MeasureHelper.GetXMilimeters(xDimension), 3);
+				xDimension = xDimension + 0.01;
 			}
 		}
 
@@ -206,7 +206,7 @@ namespace Infragistics.Controls.Barcodes
 		{
 			int codeIndex = 0;
 
-			int errorCorrectionCodewordsCount = (int)this.ErrorCorrectionLevel;
+			int errorCorrectionLevel = (int)this.ErrorCorrectionLevel;
 
 			this.areColumnsAdded = false;
 			// paint bars and spaces
@@ -239,28 +239,28 @@ namespace Infragistics.Controls.Barcodes
 			{
                 int mod = y % 3;
                 int[] cluster = Pdf417Encoder.Clusters[mod];
-                int lraw = 0;
-				int rraw = 0;
+                int leftRowIndicator = 0;
+				int rightRowIndicator = 0;
 
                 switch (mod)
 				{
                     case 0: 
 						{
-							lraw = 30 * (y / 3) + ((Encoder.CodeRowsNumber - 1) / 3);
-                            rraw = 30 * (y / 3) + Encoder.CodeColumnsNumber - 1;
+							leftRowIndicator = 30 * (y / 3) + ((Encoder.CodeRowsNumber - 1) / 3);
+                            rightRowIndicator = 30 * (y / 3) + Encoder.CodeColumnsNumber - 1;
 							break;
 						}
                     case 1: 
 						{
-                            lraw = 30 * (y / 3) + errorCorrectionCodewordsCount * 3 + ((Encoder.CodeRowsNumber - 1) % 3);
-							rraw = 30 * (y / 3) + ((Encoder.CodeRowsNumber - 1) / 3);
+                            leftRowIndicator = 30 * (y / 3) + errorCorrectionLevel * 3 + ((Encoder.CodeRowsNumber - 1) % 3);
+							rightRowIndicator = 30 * (y / 3) + ((Encoder.CodeRowsNumber - 1) / 3);
 							break;
 						}
 					case 2:
 					default:
                         {
-                            lraw = 30 * (y / 3) + Encoder.CodeColumnsNumber - 1;
-                            rraw = 30 * (y / 3) + errorCorrectionCodewordsCount * 3 + ((Encoder.CodeRowsNumber - 1) % 3);
+                            leftRowIndicator = 30 * (y / 3) + Encoder.CodeColumnsNumber - 1;
+                            rightRowIndicator = 30 * (y / 3) + errorCorrectionLevel * 3 + ((Encoder.CodeRowsNumber - 1) % 3);
 							break;
 						}
 				}
@@ -271,19 +271,19 @@ namespace Infragistics.Controls.Barcodes
                 this.EncodeChar(130728, 17, y + 2, startColumn);
                 startColumn += 17;
 				// left pattern
-                this.EncodeChar(cluster[lraw], 17, y + 2, startColumn);
+                this.EncodeChar(cluster[leftRowIndicator], 17, y + 2, startColumn);
 
                 startColumn += 17;
 
 				for (int x = 0; x < Encoder.CodeColumnsNumber; x++)
 				{
-                    this.EncodeChar((int)cluster[(int)codewords[codeIndex++]], 17, y + 2, startColumn);
+                    this.EncodeChar(cluster[(int)codewords[codeIndex++]], 17, y + 2, startColumn);
 
                     startColumn += 17;
 				}
 
 				//Right pattern
-                this.EncodeChar(cluster[rraw], 17, y + 2, startColumn);
+                this.EncodeChar(cluster[rightRowIndicator], 17, y + 2, startColumn);
 
 				// Stop row
                 startColumn += 17;
@@ -296,36 +296,36 @@ namespace Infragistics.Controls.Barcodes
 		{
 			int mask = 1 << (len - 1);
 
-			bool isWhite = (pattern & mask) != 0;
+			bool isFirstBar = (pattern & mask) != 0;
 
-            bool isWhiteCell = ((pattern & mask) != 0) == isWhite;
+            bool isBar = ((pattern & mask) != 0) == isFirstBar;
 
-			int columnPosition = 0;
+			int columnSpan = 0;
 
 			for (int i = 0; i < len; i++)
 			{
-                bool cellStatus = ((pattern & mask) != 0) == isWhite;
+                bool cellStatus = ((pattern & mask) != 0) == isFirstBar;
 
-				if (cellStatus != isWhiteCell)
+				if (cellStatus != isBar)
 				{
-					this.FillCell(startColumn + i - columnPosition, columnPosition, startRow, 1, isWhiteCell);
+					this.FillCell(startColumn + i - columnSpan, columnSpan, startRow, 1, isBar);
 
-                    columnPosition = 1;
+                    columnSpan = 1;
 				}
 				else
 				{
-                    columnPosition++;
+                    columnSpan++;
 				}
 
-				isWhiteCell = cellStatus;
+				isBar = cellStatus;
 
 				mask >>= 1;
 			}
 
 
-			if (columnPosition > 0)
+			if (columnSpan > 0)
 			{
-                this.FillCell(startColumn + len - columnPosition, columnPosition, startRow, 1, isWhiteCell);
+                this.FillCell(startColumn + len - columnSpan, columnSpan, startRow, 1, isBar);
 			}
 		}
 

@@ -25,37 +25,37 @@ namespace Infragistics.Controls.Barcodes
 		/// <summary>
 		/// Identifies the <see cref="ErrorCorrectionLevel"/> dependency property
 		/// </summary>
-		public static readonly DependencyProperty ErrorCorrectionLevelProperty = DependencyProperty.Register("ErrorCorrectionLevel", typeof(QRCodeErrorCorrectionLevel), typeof(XamQRCodeBarcode), new PropertyMetadata((QRCodeErrorCorrectionLevel)QRCodeErrorCorrectionLevel.Medium, new PropertyChangedCallback(OnErrorCorrectionLevelChanged)));
+		public static readonly DependencyProperty ErrorCorrectionLevelProperty = DependencyProperty.Register("ErrorCorrectionLevel", typeof(QRCodeErrorCorrectionLevel), typeof(XamQRCodeBarcode), new PropertyMetadata(QRCodeErrorCorrectionLevel.Medium, new PropertyChangedCallback(OnErrorCorrectionLevelChanged)));
 
 		/// <summary>
 		/// Identifies the <see cref="SizeVersion"/> dependency property
 		/// </summary>
-		public static readonly DependencyProperty SizeVersionProperty = DependencyProperty.Register("SizeVersion", typeof(SizeVersion), typeof(XamQRCodeBarcode), new PropertyMetadata((SizeVersion)SizeVersion.Undefined, new PropertyChangedCallback(OnSizeVersionChanged)));
+		public static readonly DependencyProperty SizeVersionProperty = DependencyProperty.Register("SizeVersion", typeof(SizeVersion), typeof(XamQRCodeBarcode), new PropertyMetadata(SizeVersion.Undefined, new PropertyChangedCallback(OnSizeVersionChanged)));
 
 		/// <summary>
 		/// Identifies the <see cref="EncodingMode"/> dependency property
 		/// </summary>
-		public static readonly DependencyProperty EncodingModeProperty = DependencyProperty.Register("EncodingMode", typeof(EncodingMode), typeof(XamQRCodeBarcode), new PropertyMetadata((EncodingMode)EncodingMode.Undefined, new PropertyChangedCallback(OnEncodingModeChanged)));
+		public static readonly DependencyProperty EncodingModeProperty = DependencyProperty.Register("EncodingMode", typeof(EncodingMode), typeof(XamQRCodeBarcode), new PropertyMetadata(EncodingMode.Undefined, new PropertyChangedCallback(OnEncodingModeChanged)));
 
 		/// <summary>
 		/// Identifies the <see cref="EciNumber"/> dependency property
 		/// </summary>
-		public static readonly DependencyProperty EciNumberProperty = DependencyProperty.Register("EciNumber", typeof(int), typeof(XamQRCodeBarcode), new PropertyMetadata((int)3, new PropertyChangedCallback(OnEciNumberChanged)));
+		public static readonly DependencyProperty EciNumberProperty = DependencyProperty.Register("EciNumber", typeof(int), typeof(XamQRCodeBarcode), new PropertyMetadata(3, new PropertyChangedCallback(OnEciNumberChanged)));
 
 		/// <summary>
 		/// Identifies the <see cref="EciHeaderDisplayMode"/> dependency property
 		/// </summary>
-		public static readonly DependencyProperty EciHeaderDisplayModeProperty = DependencyProperty.Register("EciHeaderDisplayMode", typeof(HeaderDisplayMode), typeof(XamQRCodeBarcode), new PropertyMetadata((HeaderDisplayMode)HeaderDisplayMode.Hide, new PropertyChangedCallback(OnEciHeaderDisplayModeChanged)));
+		public static readonly DependencyProperty EciHeaderDisplayModeProperty = DependencyProperty.Register("EciHeaderDisplayMode", typeof(HeaderDisplayMode), typeof(XamQRCodeBarcode), new PropertyMetadata(HeaderDisplayMode.Hide, new PropertyChangedCallback(OnEciHeaderDisplayModeChanged)));
 
 		/// <summary>
 		/// Identifies the <see cref="Fnc1Mode"/> dependency property
 		/// </summary>
-		public static readonly DependencyProperty Fnc1ModeProperty = DependencyProperty.Register("Fnc1Mode", typeof(Fnc1Mode), typeof(XamQRCodeBarcode), new PropertyMetadata((Fnc1Mode)Fnc1Mode.None, new PropertyChangedCallback(OnFnc1ModeChanged)));
+		public static readonly DependencyProperty Fnc1ModeProperty = DependencyProperty.Register("Fnc1Mode", typeof(Fnc1Mode), typeof(XamQRCodeBarcode), new PropertyMetadata(Fnc1Mode.None, new PropertyChangedCallback(OnFnc1ModeChanged)));
 
 		/// <summary>
 		/// Identifies the <see cref="ApplicationIndicator"/> dependency property
 		/// </summary>
-		public static readonly DependencyProperty ApplicationIndicatorProperty = DependencyProperty.Register("ApplicationIndicator", typeof(string), typeof(XamQRCodeBarcode), new PropertyMetadata((string)string.Empty, new PropertyChangedCallback(OnApplicationIndicatorChanged)));
+		public static readonly DependencyProperty ApplicationIndicatorProperty = DependencyProperty.Register("ApplicationIndicator", typeof(string), typeof(XamQRCodeBarcode), new PropertyMetadata(string.Empty, new PropertyChangedCallback(OnApplicationIndicatorChanged)));
 
 		#endregion // Fields - public
 
@@ -117,8 +117,8 @@ namespace Infragistics.Controls.Barcodes
 			bool valid = base.ValidateData(data);
 			if (valid)
 			{
-				int maxByteLength = (EncodingMode != EncodingMode.Undefined) ? QRCodeAlgorithm.MaxDataLength[(int)EncodingMode][(int)ErrorCorrectionLevel] : 0;
-				if (EncodingMode != EncodingMode.Undefined && data.Length > maxByteLength)
+				int maxDataLength = (EncodingMode != EncodingMode.Undefined) ? QRCodeAlgorithm.MaxDataLength[(int)EncodingMode][(int)ErrorCorrectionLevel] : 0;
+				if (EncodingMode != EncodingMode.Undefined && data.Length > maxDataLength)
 					valid = false;
 			}
 			return valid;
@@ -147,9 +147,9 @@ namespace Infragistics.Controls.Barcodes
 			AddHorizontalQuietZone(4);
 			try
 			{
-				int[][] bitStream = Encoder.EncodeData();
+				int[][] modules = Encoder.EncodeData();
 
-				TransformBitsIntoBars(bitStream);
+				TransformBitsIntoBars(modules);
 			}
 			catch (ArgumentException ex)
 			{
@@ -193,35 +193,35 @@ namespace Infragistics.Controls.Barcodes
 		/// Grid is the farthest left out, and the farthest top of the barcode.
 		/// What ever has 0 at the bit stream will render as the background color.
 		/// </summary>
-		/// <param name="bitStream">Determines if it contains a 0 or a 1, and which cell will be filled or not.</param>
-		private void TransformBitsIntoBars(int[][] bitStream)
+		/// <param name="modules">Determines if it contains a 0 or a 1, and which cell will be filled or not.</param>
+		private void TransformBitsIntoBars(int[][] modules)
 		{
 #pragma warning disable 0219
-			bool addAdditionalColumns = false;
+			bool areColumnsAdded = false;
 #pragma warning restore 0219
             
-            for (int columnCount = 0; columnCount < bitStream.Length; columnCount++)
+            for (int row = 0; row < modules.Length; row++)
             {
                 //adding rows
                 this.AddRow(1.0d, System.Windows.GridUnitType.Star);
 
                 ////adding columns
-                if (addAdditionalColumns == false)
+                if (areColumnsAdded == false)
                 {
-                    for (int rowCount = 0; rowCount < bitStream.Length; rowCount++)
+                    for (int column = 0; column < modules.Length; column++)
                     {
                         this.AddColumns(1.0d);
                     }
-                    addAdditionalColumns = true;
+                    areColumnsAdded = true;
                 }
             }
 
-            for (int rowCount = 0; rowCount < bitStream.Length; rowCount++)
+            for (int row = 0; row < modules.Length; row++)
             {
-                for (int columnCount = 0; columnCount < bitStream.Length; columnCount++)
+                for (int column = 0; column < modules.Length; column++)
                 {
-                    if (bitStream[columnCount][rowCount] != 0)
-                        this.FillCell(columnCount + 4, 1, rowCount + 4, 1, true);
+                    if (modules[column][row] != 0)
+                        this.FillCell(column + 4, 1, row + 4, 1, true);
                 }
             }
         }
@@ -268,14 +268,13 @@ namespace Infragistics.Controls.Barcodes
 			}
 			set
 			{
-				this.SetValue(ErrorCorrectionLevelProperty, (QRCodeErrorCorrectionLevel)value);
+				this.SetValue(ErrorCorrectionLevelProperty, value);
 			}
 		}
 
         private static void OnErrorCorrectionLevelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XamQRCodeBarcode WR = (XamQRCodeBarcode)d;
-            WR.OnErrorCorrectionLevelChanged((QRCodeErrorCorrectionLevel)e.OldValue, (QRCodeErrorCorrectionLevel)e.NewValue);
+            ((XamQRCodeBarcode)d).OnErrorCorrectionLevelChanged((QRCodeErrorCorrectionLevel)e.OldValue, (QRCodeErrorCorrectionLevel)e.NewValue);
         }
 
         private void OnErrorCorrectionLevelChanged(QRCodeErrorCorrectionLevel oldValue, QRCodeErrorCorrectionLevel newValue)
@@ -319,8 +318,7 @@ namespace Infragistics.Controls.Barcodes
 
         private static void OnSizeVersionChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XamQRCodeBarcode WR = (XamQRCodeBarcode)d;
-            WR.OnSizeVersionChanged((SizeVersion)e.OldValue, (SizeVersion)e.NewValue);
+            ((XamQRCodeBarcode)d).OnSizeVersionChanged((SizeVersion)e.OldValue, (SizeVersion)e.NewValue);
         }
 
         private void OnSizeVersionChanged(SizeVersion oldValue, SizeVersion newValue)
@@ -360,8 +358,7 @@ namespace Infragistics.Controls.Barcodes
 
         private static void OnEncodingModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XamQRCodeBarcode WR = (XamQRCodeBarcode)d;
-            WR.OnEncodingModeChanged((EncodingMode)e.OldValue, (EncodingMode)e.NewValue);
+            ((XamQRCodeBarcode)d).OnEncodingModeChanged((EncodingMode)e.OldValue, (EncodingMode)e.NewValue);
         }
 
         private void OnEncodingModeChanged(EncodingMode oldValue, EncodingMode newValue)
@@ -397,8 +394,7 @@ namespace Infragistics.Controls.Barcodes
 
         private static void OnEciNumberChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XamQRCodeBarcode WR = (XamQRCodeBarcode)d;
-            WR.OnEciNumberChanged((int)e.OldValue, (int)e.NewValue);
+            ((XamQRCodeBarcode)d).OnEciNumberChanged((int)e.OldValue, (int)e.NewValue);
         }
 
         private void OnEciNumberChanged(int oldValue, int newValue)
@@ -448,8 +444,7 @@ namespace Infragistics.Controls.Barcodes
 
         private static void OnEciHeaderDisplayModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XamQRCodeBarcode WR = (XamQRCodeBarcode)d;
-            WR.OnEciHeaderDisplayModeChanged((HeaderDisplayMode)e.OldValue, (HeaderDisplayMode)e.NewValue);
+            ((XamQRCodeBarcode)d).OnEciHeaderDisplayModeChanged((HeaderDisplayMode)e.OldValue, (HeaderDisplayMode)e.NewValue);
         }
 
         private void OnEciHeaderDisplayModeChanged(HeaderDisplayMode oldValue, HeaderDisplayMode newValue)
@@ -490,8 +485,7 @@ namespace Infragistics.Controls.Barcodes
 
         private static void OnFnc1ModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XamQRCodeBarcode WR = (XamQRCodeBarcode)d;
-            WR.OnFnc1ModeChanged((Fnc1Mode)e.OldValue, (Fnc1Mode)e.NewValue);
+            ((XamQRCodeBarcode)d).OnFnc1ModeChanged((Fnc1Mode)e.OldValue, (Fnc1Mode)e.NewValue);
         }
 
         private void OnFnc1ModeChanged(Fnc1Mode oldValue, Fnc1Mode newValue)
@@ -528,8 +522,7 @@ namespace Infragistics.Controls.Barcodes
 
         private static void OnApplicationIndicatorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XamQRCodeBarcode WR = (XamQRCodeBarcode)d;
-            WR.OnApplicationIndicatorChanged((string)e.OldValue, (string)e.NewValue);
+            ((XamQRCodeBarcode)d).OnApplicationIndicatorChanged((string)e.OldValue, (string)e.NewValue);
         }
 
         private void OnApplicationIndicatorChanged(string oldValue, string newValue)

@@ -121,11 +121,11 @@ namespace Infragistics.Controls.Barcodes
             this.FiguresPath.Data = figuresGroup;
 
             Size sumSize = this.GetSumSize();
-            Point tmpOffset = this.Barcode.CalculateOffset(finalSize, sumSize);
+            Point relativeOffset = this.Barcode.CalculateOffset(finalSize, sumSize);
 
             TranslateTransform tt = new TranslateTransform();
-            tt.X = tmpOffset.X - barsOffset.X;
-            tt.Y = tmpOffset.Y - barsOffset.Y;
+            tt.X = relativeOffset.X - barsOffset.X;
+            tt.Y = relativeOffset.Y - barsOffset.Y;
             this.FiguresPath.RenderTransform = tt;
             return finalSize;
         }
@@ -254,10 +254,10 @@ namespace Infragistics.Controls.Barcodes
             Double controlHeight = controlSize.Height;
             Double controlWidth = controlSize.Width;
 
-            Boolean awType = controlHeight > 0 && controlWidth > 0;
+            Boolean hasSize = controlHeight > 0 && controlWidth > 0;
             if (Barcode.Stretch == Stretch.UniformToFill)
-                return awType && (controlWidth <= finalSize.Width || controlHeight <= finalSize.Height);
-            return awType && (controlWidth <= finalSize.Width && controlHeight <= finalSize.Height);
+                return hasSize && (controlWidth <= finalSize.Width || controlHeight <= finalSize.Height);
+            return hasSize && (controlWidth <= finalSize.Width && controlHeight <= finalSize.Height);
         }
 
         #region Helpers for Arrange
@@ -487,13 +487,13 @@ namespace Infragistics.Controls.Barcodes
                 }
                 if (rowsSumHeight > totalHeight)
                 {
-                    Double newTotalWidth = totalHeight - decreaseHelper;
-                    if (newTotalWidth <= 0)
+                    Double newTotalHeight = totalHeight - decreaseHelper;
+                    if (newTotalHeight <= 0)
                     {
                         break;
                     }
                     
-                    this.SaveRowHeights(newTotalWidth, detectedRows);
+                    this.SaveRowHeights(newTotalHeight, detectedRows);
                     decreaseHelper++;
                 }
             } while (rowsSumHeight > totalHeight);

@@ -123,9 +123,8 @@ namespace Infragistics.Controls.Barcodes
     protected override string GetDesignTimeFakeData()
     {
 
-      Code128CodeType codeType_ = this.CodeType;
       return
-          codeType_ == Code128CodeType.Ucc ? "(01)12345678901234" : "Code 128";
+          this.CodeType == Code128CodeType.Ucc ? "(01)12345678901234" : "Code 128";
     }
 
     protected override bool ShouldShowText()

@@ -287,8 +287,8 @@ namespace Infragistics.Controls.Barcodes
 				AddBarsColumns(bars);
 
 				FillBars(bars, false, 0, 1, ColumnCount);
-				int ColumnSpan = this.BarcodeGrid.ColumnsDefinition.Count;
-				AddText(symbol.ToString(), ColumnCount, ColumnSpan - ColumnCount, 1, 2);
+				int endColumn = this.BarcodeGrid.ColumnsDefinition.Count;
+				AddText(symbol.ToString(), ColumnCount, endColumn - ColumnCount, 1, 2);
 			}
 
 			ColumnCount = this.BarcodeGrid.ColumnsDefinition.Count;
@@ -305,8 +305,8 @@ namespace Infragistics.Controls.Barcodes
 				AddBarsColumns(bars);
 				FillBars(bars, true, 0, 1, ColumnCount);
 
-				int ColumnSpan = this.BarcodeGrid.ColumnsDefinition.Count;
-				AddText(symbol.ToString(), ColumnCount, ColumnSpan - ColumnCount, 1, 2);
+				int endColumn = this.BarcodeGrid.ColumnsDefinition.Count;
+				AddText(symbol.ToString(), ColumnCount, endColumn - ColumnCount, 1, 2);
 			}
 
 			ColumnCount = this.BarcodeGrid.ColumnsDefinition.Count;
@@ -360,8 +360,8 @@ namespace Infragistics.Controls.Barcodes
 
 					FillBars(reversedBars, false, 0, 1, ColumnCount);
 				}
-				int ColumnSpan = this.BarcodeGrid.ColumnsDefinition.Count;
-                AddText(symbol.ToString(), ColumnCount, ColumnSpan - ColumnCount, 1, 2);
+				int endColumn = this.BarcodeGrid.ColumnsDefinition.Count;
+                AddText(symbol.ToString(), ColumnCount, endColumn - ColumnCount, 1, 2);
 			}
 
 			ColumnCount = this.BarcodeGrid.ColumnsDefinition.Count;
@@ -378,8 +378,8 @@ namespace Infragistics.Controls.Barcodes
 				AddBarsColumns(bars);
 				FillBars(bars, true, 0, 1, ColumnCount);
 
-				int ColumnSpan = this.BarcodeGrid.ColumnsDefinition.Count;
-				AddText(symbol.ToString(), ColumnCount, ColumnSpan - ColumnCount, 1, 2);
+				int endColumn = this.BarcodeGrid.ColumnsDefinition.Count;
+				AddText(symbol.ToString(), ColumnCount, endColumn - ColumnCount, 1, 2);
 			}
 
 			ColumnCount = this.BarcodeGrid.ColumnsDefinition.Count;
@@ -407,14 +407,14 @@ namespace Infragistics.Controls.Barcodes
 				byte[] bars = EanUpcEncoder.GetUpcBars(symbol);
 				AddBarsColumns(bars);
 				FillBars(bars, false, 0, 1, ColumnCount);
-				int ColumnSpan = this.BarcodeGrid.ColumnsDefinition.Count;
+				int endColumn = this.BarcodeGrid.ColumnsDefinition.Count;
 				if (this.TextBlock == null)
 				{
-					this.TextBlock = AddText(symbol.ToString(), ColumnCount, ColumnSpan - ColumnCount, 1, 2);
+					this.TextBlock = AddText(symbol.ToString(), ColumnCount, endColumn - ColumnCount, 1, 2);
 				}
 				else
 				{
-					AddText(symbol.ToString(), ColumnCount, ColumnSpan - ColumnCount, 1, 2);
+					AddText(symbol.ToString(), ColumnCount, endColumn - ColumnCount, 1, 2);
 				}
 			}
 
@@ -432,8 +432,8 @@ namespace Infragistics.Controls.Barcodes
 				AddBarsColumns(bars);
 				FillBars(bars, true, 0, 1, ColumnCount);
 
-				int ColumnSpan = this.BarcodeGrid.ColumnsDefinition.Count;
-				AddText(symbol.ToString(), ColumnCount, ColumnSpan - ColumnCount, 1, 2);
+				int endColumn = this.BarcodeGrid.ColumnsDefinition.Count;
+				AddText(symbol.ToString(), ColumnCount, endColumn - ColumnCount, 1, 2);
 			}
 
 			ColumnCount = this.BarcodeGrid.ColumnsDefinition.Count;
@@ -448,7 +448,7 @@ namespace Infragistics.Controls.Barcodes
 		{
 			char[] codeArray = code.ToCharArray();
 
-			bool trueFalse = !(codeArray[0] == '0');
+			bool isNumberSystem1 = !(codeArray[0] == '0');
 
 			this.TextBlock = AddText(codeArray[0].ToString(), 0, this.LeftQuietZoneWidth, 1, 2);
 
@@ -465,7 +465,7 @@ namespace Infragistics.Controls.Barcodes
 				char symbol = codeArray[i];
 
 				byte[] bars = EanUpcEncoder.GetUpcBars(symbol);
-				if (parity[i - 1] == (trueFalse ? 1 : 0))
+				if (parity[i - 1] == (isNumberSystem1 ? 1 : 0))
 				{
 					AddBarsColumns(bars);
 
@@ -478,8 +478,8 @@ namespace Infragistics.Controls.Barcodes
 
 					FillBars(reversedBars, false, 0, 1, ColumnCount);
 				}
-				int ColumnSpan = this.BarcodeGrid.ColumnsDefinition.Count;
-				AddText(symbol.ToString(), ColumnCount, ColumnSpan - ColumnCount, 1, 2);
+				int endColumn = this.BarcodeGrid.ColumnsDefinition.Count;
+				AddText(symbol.ToString(), ColumnCount, endColumn - ColumnCount, 1, 2);
 			}
 
 			ColumnCount = this.BarcodeGrid.ColumnsDefinition.Count;

@@ -66,34 +66,34 @@ namespace Infragistics.Controls.Barcodes
 
 			string barcodeId = this.Data.Substring(0, 2);
 			string serviceTypeId = this.Data.Substring(2, 3);
-			int deliveryPointLength = (this.Data[5].Equals('9') ? 9 : 6);
-			string deliveryPoint = this.Data.Substring(5, deliveryPointLength);
-			string customerId = this.Data.Substring(5 + deliveryPointLength, 20 - (5 + deliveryPointLength));
+			int mailerIdLength = (this.Data[5].Equals('9') ? 9 : 6);
+			string mailerId = this.Data.Substring(5, mailerIdLength);
+			string serialNumber = this.Data.Substring(5 + mailerIdLength, 20 - (5 + mailerIdLength));
 			string routingCode = this.Data.Substring(20);
-			string haystack = barcodeId + serviceTypeId + deliveryPoint + customerId;
-			string barcodeMatrixString = IntelligentMailEncoder.GetBarcodeLetters(routingCode, haystack);
+			string trackingCode = barcodeId + serviceTypeId + mailerId + serialNumber;
+			string barLetters = IntelligentMailEncoder.GetBarcodeLetters(routingCode, trackingCode);
 
 			this.AddHorizontalQuietZone(this.LeftQuietZoneWidth);
 
-			foreach (int barcodeBit in barcodeMatrixString)
+			foreach (int barLetter in barLetters)
 			{
-				switch (barcodeBit)
+				switch (barLetter)
 				{
-				case 84:
+				case 'T':
                     this.AddColumns(1d);
 					this.FillCell(this.BarcodeGrid.ColumnsDefinition.Count - 1, 1, 0, 7, false);
 					this.AddColumns(1d);
 					this.FillCell(this.BarcodeGrid.ColumnsDefinition.Count - 1, 1, 3, 1);
 					break;
 
-				case 65:
+				case 'A':
                     this.AddColumns(1d);
 					this.FillCell(this.BarcodeGrid.ColumnsDefinition.Count - 1, 1, 0, 7, false);
 					this.AddColumns(1d);
 					this.FillCell(this.BarcodeGrid.ColumnsDefinition.Count - 1, 1, 2, 2);
 					break;
 
-				case 68:
+				case 'D':
                     this.AddColumns(1d);
 					this.FillCell(this.BarcodeGrid.ColumnsDefinition.Count - 1, 1, 0, 7, false);
 					this.AddColumns(1d);

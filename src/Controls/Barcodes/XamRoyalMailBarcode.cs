@@ -17,7 +17,7 @@ namespace Infragistics.Controls.Barcodes
 		/// <summary>
 		/// Identifies the <see cref="ShowText"/> dependency property
 		/// </summary>
-		public static readonly DependencyProperty ShowTextProperty = DependencyProperty.Register("ShowText", typeof(bool), typeof(XamRoyalMailBarcode), new PropertyMetadata((bool)true, new PropertyChangedCallback(OnShowTextChanged)));
+		public static readonly DependencyProperty ShowTextProperty = DependencyProperty.Register("ShowText", typeof(bool), typeof(XamRoyalMailBarcode), new PropertyMetadata(true, new PropertyChangedCallback(OnShowTextChanged)));
 
 		#endregion // Fields
 

@@ -80,10 +80,10 @@ namespace Infragistics.Controls.Barcodes
                 return finalSize;
             }
 
-            double modulesStartX = this.Dimensions.ModuleX;
-            double modulesStartY = this.Dimensions.ModuleV;
+            double moduleWidth = this.Dimensions.ModuleX;
+            double moduleHeight = this.Dimensions.ModuleV;
 
-            double left = modulesStartX;
+            double left = moduleWidth;
             double top = this.Dimensions.ModuleY;
 
             PathGeometry pathGeometry = new PathGeometry();
@@ -96,15 +96,15 @@ namespace Infragistics.Controls.Barcodes
                     int row = module.Row;
                     int column = module.Column;
 
-                    double moduleX = left + column * modulesStartX;
+                    double moduleX = left + column * moduleWidth;
                     if (row % 2 != 0)
                     {
-                        moduleX += modulesStartX / 2;
+                        moduleX += moduleWidth / 2;
                     }
 
                     double moduleY = top + row * this.Dimensions.ModuleY;
 
-                    pathFigures.Add(CreateModuleFigure(moduleX, moduleY, modulesStartX, modulesStartY));
+                    pathFigures.Add(CreateModuleFigure(moduleX, moduleY, moduleWidth, moduleHeight));
                 }
 
                 double centerX = (14 * this.Dimensions.ModuleW) + 0.5 * Dimensions.ModuleX + left;

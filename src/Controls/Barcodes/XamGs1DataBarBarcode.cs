@@ -221,21 +221,21 @@ namespace Infragistics.Controls.Barcodes
 
 					if (this.Gs1DataBarEncoder.Segments > 0)
 					{
-						int num = 0;
+						int patternIndex = 0;
 						int segmentIterator = 0;
 
 						for (; segmentIterator < (this.Gs1DataBarEncoder.Segments - 1); segmentIterator = segmentIterator + 2)
 						{
-							for (int k = 0; k < 0x15; k++)
+							for (int k = 0; k < 21; k++)
 							{
-								dataPattern[num++] = this.dblPattern[segmentIterator / 2][k];
+								dataPattern[patternIndex++] = this.dblPattern[segmentIterator / 2][k];
 							}
 						}
 						if (segmentIterator == (this.Gs1DataBarEncoder.Segments - 1))
 						{
 							for (int l = 0; l < 13; l++)
 							{
-								dataPattern[num++] = this.dblPattern[segmentIterator / 2][l];
+								dataPattern[patternIndex++] = this.dblPattern[segmentIterator / 2][l];
 							}
 						}
 						dataPattern = CompactData(dataPattern);
@@ -360,7 +360,7 @@ namespace Infragistics.Controls.Barcodes
 				}
 				isWhite = !isWhite;
 			}
-			int key = this.BarcodeGrid.ColumnsDefinition.Count;
+			int rightFinderStartCol = this.BarcodeGrid.ColumnsDefinition.Count;
 			for (byte trailer = 0; trailer < 2; trailer = (byte)(trailer + 1))
 			{
 				if (isWhite)
@@ -395,9 +395,9 @@ namespace Infragistics.Controls.Barcodes
 				finderPatternStartRow += 3;
 				FillBars(Gs1DataBarAlgorithm.FinderPattern, drawFinderPatternsFromRightToLeft, finderPatternStartRow, 1, finderPatternStartWidth);
 				FillBars(joinedSegments[i], drawFinderPatternsFromRightToLeft, finderPatternStartRow, 1, finderPatternStartWidth + 2);
-				key = (i == (this.Gs1DataBarEncoder.ExpandedStackedRows - 1)) ? (GetColumnsNumber(joinedSegments[i]) + 2 + this.LeftQuietZoneWidth) : key;
-				drawFinderPatternsFromRightToLeft = (key % 2) == 0 && drawFinderPatternsFromRightToLeft;
-				FillBars(Gs1DataBarAlgorithm.FinderPattern, drawFinderPatternsFromRightToLeft, finderPatternStartRow, 1, key);
+				rightFinderStartCol = (i == (this.Gs1DataBarEncoder.ExpandedStackedRows - 1)) ? (GetColumnsNumber(joinedSegments[i]) + 2 + this.LeftQuietZoneWidth) : rightFinderStartCol;
+				drawFinderPatternsFromRightToLeft = (rightFinderStartCol % 2) == 0 && drawFinderPatternsFromRightToLeft;
+				FillBars(Gs1DataBarAlgorithm.FinderPattern, drawFinderPatternsFromRightToLeft, finderPatternStartRow, 1, rightFinderStartCol);
 			}
 		}
 
@@ -518,18 +518,18 @@ namespace Infragistics.Controls.Barcodes
 			int segmentNumber;
 			byte patternSum = 0;
 			byte[] fixedPattern = new byte[50];
-			for (barNumber = 0, patternSum = 2; (byte)patternSum <= 4; patternSum = (byte)(patternSum + (byte)pattern[barNumber++]))
+			for (barNumber = 0, patternSum = 2; patternSum <= 4; patternSum = (byte)(patternSum + pattern[barNumber++]))
 			{ }
 
 			if ((isFirstBarWhite && (barNumber & 1) == 1) || (!isFirstBarWhite && (barNumber & 1) == 0))
 			{
 				fixedPattern[0] = (byte)4;
-				fixedPattern[1] = (byte)((byte)patternSum - 4);
+				fixedPattern[1] = (byte)(patternSum - 4);
 				segmentNumber = 2;
 			}
 			else
 			{
-				fixedPattern[0] = (byte)patternSum;
+				fixedPattern[0] = patternSum;
 				segmentNumber = 1;
 			}
 
@@ -614,9 +614,9 @@ namespace Infragistics.Controls.Barcodes
 			}
 			patternSum = (byte)2;
 			segmentNumber--;
-			while ((byte)patternSum <= 4)
+			while (patternSum <= 4)
 			{
-				patternSum = (byte)(patternSum + (byte)fixedPattern[segmentNumber--]);
+				patternSum = (byte)(patternSum + fixedPattern[segmentNumber--]);
 			}
 			if ((segmentNumber & 1) == 0)
 			{
@@ -731,17 +731,17 @@ namespace Infragistics.Controls.Barcodes
 			// Add last limiters
 			newPattern[newPatternSegmentIterator] = newPattern[newPatternSegmentIterator + 1] = 1;
 			int lastSegmentIterator = newPatternSegmentIterator;
-			for (pattSum = 0, i = 0; (byte)pattSum <= 4; pattSum = (byte)(pattSum + (byte)newPattern[i]), i++)
+			for (pattSum = 0, i = 0; pattSum <= 4; pattSum = (byte)(pattSum + newPattern[i]), i++)
 			{ }
 			if ((i & 1) == 0)
 			{
 				newPattern[0] = 4;
-				newPattern[1] = (byte)((byte)pattSum - 4);
+				newPattern[1] = (byte)(pattSum - 4);
 				newPatternSegmentIterator = 2;
 			}
 			else
 			{
-				newPattern[0] = (byte)pattSum;
+				newPattern[0] = pattSum;
 				newPatternSegmentIterator = 1;
 			}
 			while (i < lastSegmentIterator + 2)
@@ -752,20 +752,20 @@ namespace Infragistics.Controls.Barcodes
 			}
 			newPatternSegmentIterator--;
 			// Calculate the value of the last pattern of black
-			for (pattSum = 0; (byte)pattSum <= 4; pattSum = (byte)(pattSum + (byte)newPattern[newPatternSegmentIterator]), newPatternSegmentIterator--)
+			for (pattSum = 0; pattSum <= 4; pattSum = (byte)(pattSum + newPattern[newPatternSegmentIterator]), newPatternSegmentIterator--)
 			{ }
 			if ((newPatternSegmentIterator & 1) == 0)
 			{
 				// If the last two characters  are black
 				newPatternSegmentIterator += 2;
-				newPattern[newPatternSegmentIterator - 1] = (byte)((byte)pattSum - 4);
+				newPattern[newPatternSegmentIterator - 1] = (byte)(pattSum - 4);
 				newPattern[newPatternSegmentIterator] = (byte)4;
 			}
 			else
 			{
 				// Normal case: the last character is white .
 				newPatternSegmentIterator++;
-				newPattern[newPatternSegmentIterator] = (byte)pattSum;
+				newPattern[newPatternSegmentIterator] = pattSum;
 			}
 			return newPattern;
 		}

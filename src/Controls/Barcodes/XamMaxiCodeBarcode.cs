@@ -237,7 +237,7 @@ namespace Infragistics.Controls.Barcodes
         {
             if (!this.IsServiceClassValid(newValue))
             {
-                Exception ex = new ArgumentException(string.Format(CultureInfoHelper.CultureToUse, SRP.GetString("InvalidPropertyValue"), "ServiceClass", ((int)0).ToString(CultureInfoHelper.CultureToUse), ((int)999).ToString(CultureInfoHelper.CultureToUse)));
+                Exception ex = new ArgumentException(string.Format(CultureInfoHelper.CultureToUse, SRP.GetString("InvalidPropertyValue"), "ServiceClass", 0.ToString(CultureInfoHelper.CultureToUse), 999.ToString(CultureInfoHelper.CultureToUse)));
                 this.ErrorMessage(ex);
                 return;
             }
@@ -290,7 +290,7 @@ namespace Infragistics.Controls.Barcodes
         {
             if (!this.IsCountryValid(newValue))
             {
-                Exception ex = new ArgumentException(string.Format(CultureInfoHelper.CultureToUse, SRP.GetString("InvalidPropertyValue"), "Country", ((int)0).ToString(CultureInfoHelper.CultureToUse), ((int)999).ToString(CultureInfoHelper.CultureToUse)));
+                Exception ex = new ArgumentException(string.Format(CultureInfoHelper.CultureToUse, SRP.GetString("InvalidPropertyValue"), "Country", 0.ToString(CultureInfoHelper.CultureToUse), 999.ToString(CultureInfoHelper.CultureToUse)));
                 this.ErrorMessage(ex);
                 return;
             }
@@ -549,7 +549,7 @@ namespace Infragistics.Controls.Barcodes
         /// </summary>
         private void CalculateErrorCorrectionLevel()
         {
-            this.errorCorrectionLevel = (MaxiCodeErrorCorrectionLevel)(this.Mode == ModeIndicator.Mode5 ? 1 : 0);
+            this.errorCorrectionLevel = this.Mode == ModeIndicator.Mode5 ? MaxiCodeErrorCorrectionLevel.Enhanced : MaxiCodeErrorCorrectionLevel.Standard;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace Infragistics.Controls.Barcodes
 
 		#region Private Fields
 
-		private int pp;
+		private int primePolynom;
 
 		#endregion
 
@@ -15,7 +15,7 @@ namespace Infragistics.Controls.Barcodes
 
         public Gf64 ( int primePolynom ) : base ( GfNumber )
 		{
-			pp = primePolynom;
+			this.primePolynom = primePolynom;
 			this.CreateLogArrays ( primePolynom );
 		}
 

@@ -10,9 +10,7 @@ using Infragistics.Portable;
 using Infragistics.Portable.Graphics;
 using Infragistics.Portable.Runtime;
 
-#region X.Y.Z
 namespace Infragistics.Controls.Barcodes
-#endregion X.Y.Z
 {
     internal partial class QRCodeBarcodeResources
     {
@@ -32,7 +30,7 @@ namespace Infragistics.Controls.Barcodes
 
 	    private static byte[] DecodeBase64(String s) 
         {
-		    var pr = new List<byte>();
+		    var bytes = new List<byte>();
 
 		    int i;
 
@@ -55,9 +53,9 @@ namespace Infragistics.Controls.Barcodes
 				    GetByte64(s,i + 2) << 6 |
 				    GetByte64(s,i + 3);
 
-			    pr.Add((byte) (c >> 16));
-                pr.Add((byte) ((c >> 8) & 0xFF));
-                pr.Add((byte) (c & 0xFF));
+			    bytes.Add((byte) (c >> 16));
+                bytes.Add((byte) ((c >> 8) & 0xFF));
+                bytes.Add((byte) (c & 0xFF));
 		    }
 
 		    switch (padChars)
@@ -67,30 +65,30 @@ namespace Infragistics.Controls.Barcodes
 					    GetByte64(s, i) << 18 |
 					    GetByte64(s, i + 1) << 12 |
 					    GetByte64(s, i + 2) << 6;
-				    pr.Add((byte) (c >> 16));
-				    pr.Add((byte) ((c >> 8) & 0xFF));
+				    bytes.Add((byte) (c >> 16));
+				    bytes.Add((byte) ((c >> 8) & 0xFF));
 				    break;
 			    case 2:
 				    c =
 					    GetByte64(s, i) << 18 |
 					    GetByte64(s, i + 1) << 12;
-				    pr.Add((byte) (c >> 16));
+				    bytes.Add((byte) (c >> 16));
 				    break;
 		    }
 
-            int resultLength = pr.Count;
+            int resultLength = bytes.Count;
             var result = new byte[resultLength];
             for (int j = 0; j < resultLength; j++)
             {
-                result[j] = pr[j];
+                result[j] = bytes[j];
             }
 
             return result;
 	    }
 
-        public static byte[][] GetResource(string name_)
+        public static byte[][] GetResource(string name)
         {
-            string[] values = resourceClasses[name_.ToUpper()];
+            string[] values = resourceClasses[name.ToUpper()];
 
             byte[][] resources = new byte[values.Length][];
             for (int i = 0; i < values.Length; i++)
@@ -151,12 +149,12 @@ namespace Infragistics.Controls.Barcodes
 
         private void GetDefaultColors()
         {
-            string[][] temp = new string[][] { new string[] { "white", "black", "black" }, new string[]{ "transparent", null, null} };
+            string[][] defaultColors = new string[][] { new string[] { "white", "black", "black" }, new string[]{ "transparent", null, null} };
             _actualBrushes.Clear();
             for (int i = 0, length = _brushNames.Length; i < length; i++)
             {
-                Brush fillBrush = new Brush() { Fill = temp[0][i] };
-                Brush outlineBrush = new Brush() { Fill = temp[1][i] };
+                Brush fillBrush = new Brush() { Fill = defaultColors[0][i] };
+                Brush outlineBrush = new Brush() { Fill = defaultColors[1][i] };
 
                 Dictionary<string, Brush> dict = new Dictionary<string, Brush>();
                 dict["fill"] = fillBrush;
@@ -378,7 +376,6 @@ namespace Infragistics.Controls.Barcodes
 
         internal void OnBrushChanged(string propertyName, object oldValue, object newValue)
         {
-            Brush oldBrushValue = (Brush)oldValue;
             Brush newBrushValue = (Brush) newValue;
             if (_ignoreBrushChanged)
             {
@@ -438,7 +435,7 @@ namespace Infragistics.Controls.Barcodes
 
         internal FontInfo GetDefaultFont()
         {
-            return _defaultChartTitleFont;
+            return _defaultFont;
         }
         
         internal static double ToPixelUnits(double value)
@@ -451,7 +448,7 @@ namespace Infragistics.Controls.Barcodes
             return DeviceUtils.ToPixelUnits(value);
         }
 
-        private readonly FontInfo _defaultChartTitleFont = FontUtil.ToFontInfo("Verdana;" + XamBarcodeView.ToFontPixelUnits(16));
+        private readonly FontInfo _defaultFont = FontUtil.ToFontInfo("Verdana;" + XamBarcodeView.ToFontPixelUnits(16));
         Dictionary<string, Dictionary<string, Brush>> _actualBrushes;
         bool _ignoreBrushChanged;
         bool _scheduled = false;

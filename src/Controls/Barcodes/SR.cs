@@ -29,7 +29,7 @@ namespace Infragistics.Controls.Barcodes
 		/// <summary>
 		/// Returns the first string found for the given resource name, or null.
 		/// </summary>
-		internal string GetString(string resourceName_)
+		internal string GetString(string resourceName)
 		{
 			if (resources == null)
 			{
@@ -46,7 +46,7 @@ namespace Infragistics.Controls.Barcodes
 
 			foreach (ResourceManager manager in resources)
 			{
-				string value = manager.GetString(resourceName_);
+				string value = manager.GetString(resourceName);
 				if (value != null)
 					return value;
 			}

@@ -358,7 +358,7 @@ namespace Infragistics.Controls.Barcodes
 
     protected internal virtual void ArrangeBarcode()
     {
-      bool params_ = ValidateParameters();
+      bool parametersValid = ValidateParameters();
       if (IsDesignMode)
       {
         this.SuspendDataUpdates = true;
@@ -368,7 +368,7 @@ namespace Infragistics.Controls.Barcodes
           Data = GetDesignTimeFakeData();
           this.IsDataFake = true;
 
-          params_ = ValidateParameters();
+          parametersValid = ValidateParameters();
         }
 
         this.SuspendDataUpdates = false;
@@ -378,7 +378,7 @@ namespace Infragistics.Controls.Barcodes
         this.IsDataFake = false;
       }
 
-      if (!params_)
+      if (!parametersValid)
       {
         Exception e;
         if (string.IsNullOrEmpty(this.PropertyExceptionString))
@@ -450,9 +450,9 @@ namespace Infragistics.Controls.Barcodes
       barcodeVisualData.Viewport = Infragistics.Portable.VisualData.RectData.FromRect(Viewport);
     }
 
-    internal void ErrorMessage(Exception e_)
+    internal void ErrorMessage(Exception exception)
     {
-      var errorText = this.SRP.GetString("WarningString") + e_.Message;
+      var errorText = this.SRP.GetString("WarningString") + exception.Message;
       ErrorMessageDisplayingEventArgs args = new ErrorMessageDisplayingEventArgs(errorText);
       OnErrorMessageDisplaying(args);
       ErrorMessage(errorText);

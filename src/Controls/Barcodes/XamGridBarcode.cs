@@ -41,7 +41,7 @@ namespace Infragistics.Controls.Barcodes
         public static readonly DependencyProperty WidthToHeightRatioProperty = DependencyProperty.Register("WidthToHeightRatio",
                                                                                     typeof(double),
                                                                                     typeof(XamGridBarcode),
-                                                                                    new PropertyMetadata((double)3.0, OnWidthToHeightRatioChanged));
+                                                                                    new PropertyMetadata(3.0, OnWidthToHeightRatioChanged));
         #endregion //WidthToHeightRatio
 
         #region XDimension
@@ -577,8 +577,6 @@ namespace Infragistics.Controls.Barcodes
         {
             if (this.ActualWidth == 0)
                 return;
-
-            var actualHeight = this.ActualHeight;
         }
         #endregion //EndDrawBarcode
 
